@@ -77,7 +77,6 @@ namespace Dorrevio.Net.SiblingAPIs
             // the URL becomes {root}/{version}/backup/report/42.
             WebConfigSettings sourceWebSettings = new WebConfigSettings(YamlConfManager.GetScalarValue("appSetting", "ApplicationEnv"), sourceDatacenter);
             Uri uri = new Uri(String.Format("{0}/{1}/backup/report/{2}", sourceWebSettings.AppSettings[WEBSITE_SETTING.WEBSITE_API_ROOT.ToString()], sourceWebSettings.AppSettings[WEBSITE_SETTING.WEBSITE_API_VERSION.ToString()], backupId));
-            LoginTicketData loginTicket = LoginTicketManager.GetActiveLoginTicket();
             string authToken = LoginTicketManager.GetActiveLoginTicket().CloudFilesToken;
 
             // The cloud token is the only credential sent with the GET.
