@@ -170,7 +170,7 @@ namespace Dorrevio.Net.SiblingAPIs
                 }
                 catch (DorrevioException ex)
                 {
-                    throw DorrevioException.LogException("SiblingAPI", "GET machine agent remote".ToString(), ERROR_CODE.MACHINE_AGENT_REMOTE_DATA_ACCESS_UNAUTHORIZED, ERROR_SEVERITY.ERROR, new DorrevioDirectObjectReferenceException("Not authorized to access machine agent in its originating datacenter.", ex));
+                    throw DorrevioException.LogException("SiblingAPI", "GET machine agent remote", ERROR_CODE.MACHINE_AGENT_REMOTE_DATA_ACCESS_UNAUTHORIZED, ERROR_SEVERITY.ERROR, new DorrevioDirectObjectReferenceException("Not authorized to access machine agent in its originating datacenter.", ex));
                 }
                 finally
                 {
